@@ -137,6 +137,7 @@ namespace ZKC3Connector
                 else
                 {
                     _connected = true;
+                    ret = true;
                 }
                 return ret;
             }
@@ -452,7 +453,7 @@ namespace ZKC3Connector
                     tt.Hour * 60 * 60 +
                     tt.Minute * 60 +
                     tt.Second;
-                int ret = SetDeviceParam(h,TSpan2.ToString());
+                int ret = SetDeviceParam(h,"DateTime=" + TSpan2.ToString());
                 StartRealTimeReads();
                 if (ret >= 0)
                 {
@@ -598,7 +599,7 @@ namespace ZKC3Connector
                             dwEnrollNumber = Convert.ToInt32(s[1]);
                             number = s[2];
                             enable = true;
-                            dwCardNumber = s[0];
+                            dwCardNumber = s[0].Trim();
                         }
                     }
 
@@ -664,7 +665,7 @@ namespace ZKC3Connector
                             dwEnrollNumber = Convert.ToInt32(s[1]);
                             number = s[2];
                             enable = true;
-                            dwCardNumber = s[0];
+                            dwCardNumber = s[0].Trim();
 
                             DataTable zkTable = AccessUtils.AccessUtils.GenerateFingerTable();
 
