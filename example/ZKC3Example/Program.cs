@@ -75,6 +75,10 @@ namespace ZKC3Example
 
         private static int Print(DataTable table)
         {
+            if (table == null)
+            {
+                return 1;
+            }
             foreach (DataRow row in table.Rows)
             {
                 Console.WriteLine(string.Join(",", row.ItemArray.Where(value => !(value is DataTable))));

@@ -54,8 +54,10 @@ namespace ZKC3Connector.Tests
         {
             Connector connector = this.Connected();
             Assert.True(connector.ConnectEthernet());
+            Assert.True(connector.CheckConnection());
             Assert.True(connector.Disconnect());
             Assert.False(connector.Disconnect());
+            Assert.False(connector.CheckConnection());
 
             Assert.False(this.Connected("127.0.0.2").ConnectEthernet());
         }
@@ -63,20 +65,27 @@ namespace ZKC3Connector.Tests
         [Fact]
         public void RaisesUserVerifyForAKnownCardSwipedAtThePanel()
         {
-            this.Seed("user", "CardNo=1001\tPin=7");
+            this.Seed("user", "CardNo=1001\tPin=7", "CardNo=1002\tPin=A7");
             Connector connector = this.Connected();
             List<DeviceConnVerifyEventArgs> verified = new List<DeviceConnVerifyEventArgs>();
             connector.UserVerify += (sender, e) => verified.Add(e);
-            File.AppendAllText(Path.Combine(this._panel, "swipes"), "5555,1\n1001,2\n");
-
-            DateTime until = DateTime.Now.AddSeconds(10);
-            while (verified.Count == 0 && DateTime.Now < until)
+            Action<string, Func<bool>> swipeAndWait = (swipes, done) =>
             {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(50);
-            }
+                File.AppendAllText(Path.Combine(this._panel, "swipes"), swipes);
+                DateTime until = DateTime.Now.AddSeconds(10);
+                while (!done() && DateTime.Now < until)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+            };
+
+            // A record whose pin is no number is reported, and the timer goes on reading the panel.
+            swipeAndWait("5555,1\n1002,1\n", () => this._errors.Count > 0);
+            swipeAndWait("1001,2\n", () => verified.Count > 0);
             connector.Disconnect();
 
+            Assert.Equal("Could not read the device's log.", Assert.Single(this._errors).Error);
             DeviceConnVerifyEventArgs verify = Assert.Single(verified);
             Assert.Equal(7, verify.Pin);
             Assert.True(Math.Abs((DateTime.Now - verify.VerifyTime).TotalSeconds) < 30);
@@ -130,6 +139,7 @@ namespace ZKC3Connector.Tests
         public void GivesAUserAccessTimeZones()
         {
             Assert.True(this.Connected().SetUserTZ(1, new ArrayList { 1, 2 }));
+            Assert.False(this.Connected("127.0.0.2").SetUserTZ(1, new ArrayList { 1 }));
             Assert.Equal(new[]
             {
                 "Pin=1\tAuthorizeTimezoneId=1\tAuthorizeDoorId=3",
@@ -197,6 +207,8 @@ namespace ZKC3Connector.Tests
             DataRow row = Assert.Single(connector.GetGeneralLogData(false, DateTime.Now, DateTime.Now).Rows.Cast<DataRow>());
             Assert.Equal("7", row["EnrollNumber"]);
             Assert.Equal(new DateTime(2026, 3, 4, 5, 6, 7), row["DateTime"]);
+            Assert.Single(connector.GetGeneralLogData(true, new DateTime(2026, 3, 4), new DateTime(2026, 3, 5)).Rows);
+            Assert.Empty(connector.GetGeneralLogData(true, new DateTime(2026, 3, 5), new DateTime(2026, 3, 6)).Rows);
 
             Assert.Single(connector.GetNewRecords().Rows);
             Assert.Equal(connector.GetStringFromLastError(), Assert.Single(this._errors).Error);
@@ -208,6 +220,10 @@ namespace ZKC3Connector.Tests
             this.Seed("transaction", "Cardno=1001\tPin=7\tVerified=4\tDoorID=1\tEventType=0\tInOutState=0\tTime_second=1");
             Connector connector = this.Connected();
 
+            // ClearLog clears no period: asked for one, it deletes nothing and reports it.
+            Assert.False(connector.ClearLog(true, DateTime.Now.AddDays(-1), DateTime.Now));
+            Assert.Single(this.Stored("transaction"));
+            Assert.Equal("Could not clear the device's log.", Assert.Single(this._errors).Error);
             Assert.True(connector.ClearLog(false, DateTime.Now, DateTime.Now));
             Assert.Empty(connector.GetGeneralLogData(false, DateTime.Now, DateTime.Now).Rows);
         }

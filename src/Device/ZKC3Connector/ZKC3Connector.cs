@@ -175,12 +175,22 @@ namespace ZKC3Connector
 
                         if (data.Length > 6 && data[1] != "0")
                         {
-                            verifyTime = Convert.ToDateTime(data[0]);
-                            pin = Convert.ToInt32(data[1]);
-                            verifyMode = Convert.ToInt32(data[5]);
-                            error = Convert.ToInt32(data[6]);
+                            try
+                            {
+                                verifyTime = Convert.ToDateTime(data[0]);
+                                pin = Convert.ToInt32(data[1]);
+                                verifyMode = Convert.ToInt32(data[5]);
+                                error = Convert.ToInt32(data[6]);
 
-                            UserVerify(this, new DeviceConnVerifyEventArgs(this._idDevice, this._name, this._ip, pin, error, verifyTime, verifyMode, "-1", "-1", -1, -1));
+                                UserVerify(this, new DeviceConnVerifyEventArgs(this._idDevice, this._name, this._ip, pin, error, verifyTime, verifyMode, "-1", "-1", -1, -1));
+                            }
+                            catch (Exception)
+                            {
+                                this._lastError = LastError.GET_GENERAL_LOG_ERROR;
+                                this._lastErrorString = this.GetStringFromLastError();
+                                this.ErrorConnectingDevice(this, new DeviceConnErrorEventArgs(this._idDevice,
+                                    this._name, this._ip, DateTime.Now, this._lastErrorString));
+                            }
                         }
                     }
                 }
@@ -201,7 +211,7 @@ namespace ZKC3Connector
 
         public override bool CheckConnection()
         {
-            bool ret = true;
+            bool ret = false;
             int bufferLength = 256;
             byte[] buffer = new Byte[bufferLength];
 
@@ -220,7 +230,7 @@ namespace ZKC3Connector
 
         public bool CheckConnect()
         {
-            bool ret = true;
+            bool ret = false;
             int bufferLength = 256;
             byte[] buffer = new Byte[bufferLength];
 
@@ -360,6 +370,10 @@ namespace ZKC3Connector
             ConnectEthernet();
             try
             {
+                if (byPeriod)
+                {
+                    throw new Exception();
+                }
                 int ret = DeleteDeviceData(h, "transaction","*","");
                 if (ret >= 0)
                 {
@@ -877,8 +891,9 @@ namespace ZKC3Connector
                             if (this.AddHoursInDaylightSavings != 0 && TimeZoneInfo.Local.IsDaylightSavingTime(dt))
                                 dt = dt.AddHours(this.AddHoursInDaylightSavings);
 
-                            retTable.Rows.Add(enrollNumber.ToString(), mivVerifymode,
-                                verifyMode, mInOutMode, dt, "-1", -1);
+                            if (!byPeriod || (dt >= startDate && dt <= endDate))
+                                retTable.Rows.Add(enrollNumber.ToString(), mivVerifymode,
+                                    verifyMode, mInOutMode, dt, "-1", -1);
                         }
                     }
                 }
@@ -992,8 +1007,12 @@ namespace ZKC3Connector
 
             try
             {
-                SetDeviceData(h, "userauthorize", strBuilder.ToString(),"");
+                int ret = SetDeviceData(h, "userauthorize", strBuilder.ToString(),"");
                 StartRealTimeReads();
+                if (ret < 0)
+                {
+                    return false;
+                }
             }
             catch
             {
