@@ -124,11 +124,11 @@ namespace ZKC3Connector
 
             try
             {
-                string strParmas = "protocol=TCP,ipaddress= " + this.Ip + ",port=4370,timeout=5000,passwd=";
+                string strParams = "protocol=TCP,ipaddress= " + this.Ip + ",port=4370,timeout=5000,passwd=";
 
                 if (IntPtr.Zero == h)
                 {
-                    h = Connect(strParmas);
+                    h = Connect(strParams);
                 }
                 if (h == IntPtr.Zero)
                 {
@@ -461,13 +461,13 @@ namespace ZKC3Connector
                 if (this.ValueAddInSummerTime != 0 && TimeZoneInfo.Local.IsDaylightSavingTime(DateTime.Now))
                     tt = tt.AddHours(this.ValueAddInSummerTime);
 
-                int TSpan2 = ((tt.Year - 2000) * 12 * 31 +
+                int encodedTime = ((tt.Year - 2000) * 12 * 31 +
                 ((tt.Month - 1) * 31) +
                 (tt.Day - 1)) * 24 * 60 * 60 +
                     tt.Hour * 60 * 60 +
                     tt.Minute * 60 +
                     tt.Second;
-                int ret = SetDeviceParam(h,"DateTime=" + TSpan2.ToString());
+                int ret = SetDeviceParam(h,"DateTime=" + encodedTime.ToString());
                 StartRealTimeReads();
                 if (ret >= 0)
                 {
@@ -863,9 +863,9 @@ namespace ZKC3Connector
                             int verifyMode = Convert.ToInt32(s[5]);
                             int year = -1, month = -1, day = -1, hour = -1, minute = -1,
                                 second = -1;
-                            int workCode = Convert.ToInt32(s[6]);
-                            second = workCode % 60;
-                            int tmpymdhms = (int)(workCode / 60);
+                            int encodedTime = Convert.ToInt32(s[6]);
+                            second = encodedTime % 60;
+                            int tmpymdhms = (int)(encodedTime / 60);
                             minute = tmpymdhms % 60;
 
                             tmpymdhms = (int)(tmpymdhms / 60);
@@ -1050,11 +1050,11 @@ namespace ZKC3Connector
                 StopRealTimeReads();
                 Disconnect();
                 ConnectEthernet();
-                string strBuilder =
+                string userData =
                     "Pin= " + enrollNumber +
                     "\tGroup= " + idGroup;
 
-                if (SetDeviceData(h, "user", strBuilder, "") >= 0)
+                if (SetDeviceData(h, "user", userData, "") >= 0)
                 {
                     StartRealTimeReads();
                     return true;
@@ -1151,11 +1151,11 @@ namespace ZKC3Connector
                 StopRealTimeReads();
                 Disconnect();
                 ConnectEthernet();
-                string strBuilder =
+                string userData =
                     "Pin= " + dwEnrollNumber +
                     "\tCardNo= " + RFIDCardnumber;
 
-                if (SetDeviceData(h, "user", strBuilder, "") >= 0)
+                if (SetDeviceData(h, "user", userData, "") >= 0)
                 {
                     StartRealTimeReads();
                     return true;
