@@ -155,14 +155,13 @@ namespace ZKC3Connector
         {
             realTime.Stop();
 
-            int timeOut = 0;
             int bufferLength = 256;
             int pin, verifyMode = 0;
             int error = 0;
 
             string[] data = null;
 
-            byte[] buffer = new Byte[256];
+            byte[] buffer = new Byte[bufferLength];
             DateTime verifyTime = new DateTime();
             if (IntPtr.Zero != h)
             {
@@ -199,7 +198,6 @@ namespace ZKC3Connector
                     this.Disconnect();
                     ConnectEthernet();
                 }
-                timeOut++;
             }
             else
             {
@@ -865,19 +863,19 @@ namespace ZKC3Connector
                                 second = -1;
                             int encodedTime = Convert.ToInt32(s[6]);
                             second = encodedTime % 60;
-                            int tmpymdhms = (int)(encodedTime / 60);
+                            int tmpymdhms = encodedTime / 60;
                             minute = tmpymdhms % 60;
 
-                            tmpymdhms = (int)(tmpymdhms / 60);
+                            tmpymdhms = tmpymdhms / 60;
                             hour = tmpymdhms % 24;
 
-                            tmpymdhms = (int)(tmpymdhms / 24);
+                            tmpymdhms = tmpymdhms / 24;
                             day = tmpymdhms % 31 + 1;
 
-                            tmpymdhms = (int)(tmpymdhms / 31);
+                            tmpymdhms = tmpymdhms / 31;
                             month = tmpymdhms % 12 + 1;
 
-                            year = (int)(tmpymdhms / 12 + 2000);
+                            year = tmpymdhms / 12 + 2000;
 
                             int mInOutMode = -1;
 
